@@ -14,6 +14,7 @@ namespace VPPlugin
         public Image OutPlugin(Image argImage, out string argMessage)
         {
             Bitmap bitmap = new Bitmap(argImage.Width, argImage.Height);
+            bitmap.Dispose();
             // Both casts point at argImage itself, so every SetPixel changes the caller's image.
             // An Image that is not a Bitmap makes the cast throw.
             Bitmap bitmap1 = (Bitmap)argImage;
