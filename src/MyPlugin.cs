@@ -41,7 +41,7 @@ namespace VPPlugin
             // magnitude cut-off is 128. Example: a red step from 0 to 255 across a vertical
             // boundary gives gx0 = (1+2+1)·255 = 1020 and 1020² far above 16384, so the pixel
             // turns black.
-            int Trashhold = 128 * 128;
+            int Threshold = 128 * 128;
 
             for (int x = 0; x < width; x++)
             {
@@ -106,7 +106,7 @@ namespace VPPlugin
                     try
                     {
                         // A pixel counts as an edge if any single channel exceeds the threshold.
-                        if (gx0 * gx0 + gy0 * gy0 > Trashhold || gx1 * gx1 + gy1 * gy1 > Trashhold || gx2 * gx2 + gy2 * gy2 > Trashhold)
+                        if (gx0 * gx0 + gy0 * gy0 > Threshold || gx1 * gx1 + gy1 * gy1 > Threshold || gx2 * gx2 + gy2 * gy2 > Threshold)
                             bitmap2.SetPixel(x, y, Color.Black);
                         else
                             bitmap2.SetPixel(x, y, Color.Transparent);
