@@ -15,12 +15,11 @@ namespace VPPlugin
         {
             Bitmap bitmap = new Bitmap(argImage.Width, argImage.Height);
             bitmap.Dispose();
-            // Both casts point at argImage itself, so every SetPixel changes the caller's image.
+            // The cast points at argImage itself, so every SetPixel changes the caller's image.
             // An Image that is not a Bitmap makes the cast throw.
-            Bitmap bitmap1 = (Bitmap)argImage;
-            Bitmap bitmap2 = (Bitmap) argImage;
-            int width = bitmap1.Width;
-            int height = bitmap1.Height;
+            Bitmap image = (Bitmap)argImage;
+            int width = image.Width;
+            int height = image.Height;
             int[,] GX = {
                 {-1, 0, 1},
                 {-2, 0, 2},
@@ -47,9 +46,9 @@ namespace VPPlugin
             {
                 for (int y = 0; y < height; y++)
                 {
-                    Red[x, y] = bitmap1.GetPixel(x, y).R;
-                    Green[x, y] = bitmap1.GetPixel(x, y).G;
-                    Blue[x, y] = bitmap1.GetPixel(x, y).B;
+                    Red[x, y] = image.GetPixel(x, y).R;
+                    Green[x, y] = image.GetPixel(x, y).G;
+                    Blue[x, y] = image.GetPixel(x, y).B;
                 }
             }
 
@@ -66,9 +65,9 @@ namespace VPPlugin
 
             // Skipping the outer ring keeps x±1 and y±1 in range, and border pixels keep their
             // original colour.
-            for (int x = 1; x < bitmap1.Width - 1; ++x)
+            for (int x = 1; x < image.Width - 1; ++x)
             {
-                for (int y = 1; y < bitmap1.Height - 1; ++y)
+                for (int y = 1; y < image.Height - 1; ++y)
                 {
                     gx0 = 0;
                     gx1 = 0;
@@ -107,9 +106,9 @@ namespace VPPlugin
                     {
                         // A pixel counts as an edge if any single channel exceeds the threshold.
                         if (gx0 * gx0 + gy0 * gy0 > Threshold || gx1 * gx1 + gy1 * gy1 > Threshold || gx2 * gx2 + gy2 * gy2 > Threshold)
-                            bitmap2.SetPixel(x, y, Color.Black);
+                            image.SetPixel(x, y, Color.Black);
                         else
-                            bitmap2.SetPixel(x, y, Color.Transparent);
+                            image.SetPixel(x, y, Color.Transparent);
 
                     }
                     catch
@@ -125,7 +124,7 @@ namespace VPPlugin
             }
 
             argMessage = "Операция выполнена";
-            return bitmap2;
+            return image;
         }
 
     }
