@@ -13,8 +13,6 @@ namespace VPPlugin
         public MyPlugin() { }
         public Image OutPlugin(Image argImage, out string argMessage)
         {
-            Bitmap bitmap = new Bitmap(argImage.Width, argImage.Height);
-            bitmap.Dispose();
             // The cast points at argImage itself, so every SetPixel changes the caller's image.
             // An Image that is not a Bitmap makes the cast throw.
             Bitmap image = (Bitmap)argImage;
